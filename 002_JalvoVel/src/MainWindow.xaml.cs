@@ -192,6 +192,12 @@ namespace JalvoVel
             objAbout.ShowDialog();
         }
 
+        private void MenuItemSettings_Click(object sender, RoutedEventArgs e)
+        {
+            Settings objSettings = new Settings();
+            objSettings.ShowDialog();
+        }
+
         private void btnSelectDIR_Click(object sender, RoutedEventArgs e)
         {
             MyGlobals.OkToProceed = false;
