@@ -447,6 +447,7 @@ namespace JalvoVel
             
 
             Methods objMethod = new Methods();
+            MyGlobals.workerResult = "";
 
             string processName = (string)e.Argument;
 
@@ -642,6 +643,7 @@ namespace JalvoVel
                 bool CheckForLogFile = objMethod.getLogFile();
                 MyGlobals.LogFile.Add("Sync Started -- " + DateTime.Now.ToString("MM\\/dd\\/yyyy h\\:mm tt"));
                 successOrFailure = objMethod.applysync();
+                MyGlobals.previewPerformed = false;
 
                 using (TextWriter tw = new StreamWriter(MyGlobals.syncFilesLocation + "FTPSyncMetadata.txt"))
                 {
