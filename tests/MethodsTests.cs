@@ -39,14 +39,15 @@ namespace JalvoVel.Tests
         {
             Methods methods = new Methods();
             File.WriteAllText(folder + "a.dgn", "x");
-            Directory.CreateDirectory(folder + "Cells");
+            Directory.CreateDirectory(Path.Combine(folder + "Cells", "Old"));
             File.WriteAllText(Path.Combine(folder + "Cells", "b.cel"), "x");
 
             Assert.True(methods.deleteitem(folder + "a.dgn", "File"));
             Assert.False(File.Exists(folder + "a.dgn"));
             Assert.True(methods.deleteitem(folder + "Cells", "Folder"));
             Assert.False(Directory.Exists(folder + "Cells"));
-            Assert.False(methods.deleteitem(folder + "Cells", "Folder"));
+            // A subfolder listed after its parent is already gone, which counts as deleted.
+            Assert.True(methods.deleteitem(Path.Combine(folder + "Cells", "Old"), "Folder"));
         }
     }
 }

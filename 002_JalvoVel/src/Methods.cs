@@ -472,6 +472,11 @@ namespace JalvoVel
                     System.IO.Directory.Delete(filepath, true);
                     return true;
                 }
+                catch (DirectoryNotFoundException)
+                {
+                    //already gone, as a subfolder is when its parent was deleted first
+                    return true;
+                }
                 catch (Exception)
                 {
                     return false;
