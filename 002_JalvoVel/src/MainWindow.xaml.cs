@@ -710,7 +710,7 @@ namespace JalvoVel
                 }
                 else
                 {
-                    Directory.Delete(parentPath + "\\WMSFiles\\");
+                    Directory.Delete(parentPath + "\\WMSFiles\\", true);
                     MyGlobals.LogFile.Add("WMSFiles Download Failed -- " + DateTime.Now.ToString("MM\\/dd\\/yyyy h\\:mm tt"));
                     MyGlobals.workerResult = "WMS Download Failed";
                 }
