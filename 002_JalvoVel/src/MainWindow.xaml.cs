@@ -335,6 +335,7 @@ namespace JalvoVel
 
             wrkProcess.RunWorkerAsync(processName);
             progressBar1.IsIndeterminate = true;
+            setActionButtons(false);
 
 
 
@@ -370,6 +371,7 @@ namespace JalvoVel
 
             wrkProcess.RunWorkerAsync(processName);
             progressBar1.IsIndeterminate = true;
+            setActionButtons(false);
 
 
         }
@@ -399,6 +401,7 @@ namespace JalvoVel
 
             wrkProcess.RunWorkerAsync(processName);
             progressBar1.IsIndeterminate = true;
+            setActionButtons(false);
 
 
         }
@@ -424,6 +427,7 @@ namespace JalvoVel
 
             wrkProcess.RunWorkerAsync(processName);
             progressBar1.IsIndeterminate = true;
+            setActionButtons(false);
 
 
         }
@@ -433,6 +437,16 @@ namespace JalvoVel
         private void startProgress()
         {
 
+        }
+
+        // Keeps the user from starting another process or changing folders while a worker uses the globals.
+        private void setActionButtons(bool enabled)
+        {
+            btnSelectDIR.IsEnabled = enabled;
+            btnDownload.IsEnabled = enabled;
+            btnPreview.IsEnabled = enabled;
+            btnSync.IsEnabled = enabled;
+            btnWMS.IsEnabled = enabled;
         }
 
         private void worker_ProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -724,6 +738,11 @@ namespace JalvoVel
 
         private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            setActionButtons(true);
+            if (e.Error != null)
+            {
+                MyGlobals.workerResult = "Process failed: " + e.Error.Message;
+            }
             progressBar1.IsIndeterminate = false;
             progressBar1.Value = 0.0;
             ProgressText.Content = MyGlobals.workerResult;
