@@ -200,7 +200,6 @@ namespace JalvoVel
 
         private void btnSelectDIR_Click(object sender, RoutedEventArgs e)
         {
-            MyGlobals.OkToProceed = false;
             //Check for usage over 5000 per day, if greater than turn off analytics
             var usesAnalytics = GAMethods.sendAnalyticsCheck();
 
@@ -221,6 +220,7 @@ namespace JalvoVel
             var Result = objDialog.ShowDialog(IntPtr.Zero);
             if (Result)
             {
+                MyGlobals.OkToProceed = false;
                 string getPath = objDialog.FileName;
                 if (getPath.Substring(getPath.Length - 1) != "\\")
                 {

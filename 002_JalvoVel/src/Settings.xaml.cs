@@ -90,6 +90,7 @@ namespace JalvoVel
                         taskService.RootFolder.RegisterTaskDefinition(txtTaskName.Text, td);
                         MessageBox.Show("Task created successfully");
                     }
+                    triggerPopUp.Dispose();
                 }
                 else { MessageBox.Show("A task with this name already exists."); }
 
