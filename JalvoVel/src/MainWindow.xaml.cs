@@ -478,7 +478,7 @@ namespace JalvoVel
                 }
                 else
                 {
-                    bool CheckForLogFile = objMethod.getLogFile();
+                    objMethod.getLogFile();
                     MyGlobals.LogFile.Add("Initial Download started -- " + DateTime.Now.ToString("MM\\/dd\\/yyyy h\\:mm tt"));
                     bool checkDownload = objMethod.initialDownload();
                     if (!checkDownload)
@@ -654,7 +654,7 @@ namespace JalvoVel
                     }
                 }
 
-                bool CheckForLogFile = objMethod.getLogFile();
+                objMethod.getLogFile();
                 MyGlobals.LogFile.Add("Sync Started -- " + DateTime.Now.ToString("MM\\/dd\\/yyyy h\\:mm tt"));
                 successOrFailure = objMethod.applysync();
                 MyGlobals.previewPerformed = false;
@@ -705,7 +705,7 @@ namespace JalvoVel
 
             else if (processName == "DownloadWMS")
             {
-                bool CheckForLogFile = objMethod.getLogFile();
+                objMethod.getLogFile();
                 MyGlobals.LogFile.Add("WMSFiles Download Started -- " + DateTime.Now.ToString("MM\\/dd\\/yyyy h\\:mm tt"));
 
 

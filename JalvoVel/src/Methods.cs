@@ -55,7 +55,7 @@ namespace JalvoVel
                         return "DirDoesNotExist";
                     }
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                     return "DirDoesNotExist";
                 }
@@ -231,7 +231,6 @@ namespace JalvoVel
                     session.Open(sessionOptions);
 
                     //Downloads Reverts NORVERIO Standards files Back to defaults
-                    string NorverioStandards = FTPFilePath;
                     string localPath = FTPFilePath.Replace(MainWindow.MyGlobals.FTPLoc, MainWindow.MyGlobals.StandardsLocation);
                     localPath = localPath.Replace('/', '\\');
 
@@ -239,7 +238,7 @@ namespace JalvoVel
                     transferOptions.TransferMode = TransferMode.Binary;
                     TransferOperationResult transferResult;
                     transferResult =
-                        session.GetFiles(NorverioStandards, localPath, false, transferOptions);
+                        session.GetFiles(FTPFilePath, localPath, false, transferOptions);
 
                     // Throw on any error
                     transferResult.Check();
@@ -270,7 +269,6 @@ namespace JalvoVel
                     // Connect
                     session.Open(sessionOptions);
 
-                    string NorverioStandards = FTPFilePath;
                     localPath = localPath.Replace('/', '\\');
 
                     TransferOptions transferOptions = new TransferOptions();
@@ -278,7 +276,7 @@ namespace JalvoVel
                     TransferOperationResult transferResult;
 
                     transferResult = session.GetFiles(
-                        NorverioStandards, localPath + "WMSFiles.zip", false, transferOptions);
+                        FTPFilePath, localPath + "WMSFiles.zip", false, transferOptions);
 
                     // Throw on any error
                     transferResult.Check();
@@ -575,9 +573,9 @@ namespace JalvoVel
                 {
                     if (strFilesplit[2] == "File")
                     {
-                        string localPath = strFilesplit[1].Replace(MainWindow.MyGlobals.StandardsLocation, MainWindow.MyGlobals.FTPLoc);
-                        localPath = localPath.Replace('\\', '/');
-                        Boolean blndt = downloadFTPFile(localPath);
+                        string FTPFilePath = strFilesplit[1].Replace(MainWindow.MyGlobals.StandardsLocation, MainWindow.MyGlobals.FTPLoc);
+                        FTPFilePath = FTPFilePath.Replace('\\', '/');
+                        Boolean blndt = downloadFTPFile(FTPFilePath);
                         if (blndt)
                         {
                             MainWindow.MyGlobals.LogFile.Add("Item Reverted-Added: " + strFilesplit[1]);
@@ -595,9 +593,9 @@ namespace JalvoVel
                 string[] strFilesplit = strFile.Split('~');
                 if (strFilesplit[0] == "Changed")
                 {
-                    string localPath = strFilesplit[1].Replace(MainWindow.MyGlobals.StandardsLocation, MainWindow.MyGlobals.FTPLoc);
-                    localPath = localPath.Replace('\\', '/');
-                    Boolean blndt = downloadFTPFile(localPath);
+                    string FTPFilePath = strFilesplit[1].Replace(MainWindow.MyGlobals.StandardsLocation, MainWindow.MyGlobals.FTPLoc);
+                    FTPFilePath = FTPFilePath.Replace('\\', '/');
+                    Boolean blndt = downloadFTPFile(FTPFilePath);
                     if (blndt)
                     {
                         MainWindow.MyGlobals.LogFile.Add("Item Reverted-Replaced: " + strFilesplit[1]);
@@ -720,9 +718,9 @@ namespace JalvoVel
                     }
                 }
             }
-            foreach (string strAddItem in MainWindow.MyGlobals.UpdatedItems)
+            foreach (string strUpdatedItem in MainWindow.MyGlobals.UpdatedItems)
             {
-                string[] strItemSplit = strAddItem.Split('~');
+                string[] strItemSplit = strUpdatedItem.Split('~');
                 Boolean blndt = downloadFTPFile(strItemSplit[0]);
                 string localPath = strItemSplit[0].Replace(MainWindow.MyGlobals.FTPLoc, MainWindow.MyGlobals.StandardsLocation);
                 localPath = localPath.Replace('/', '\\');
@@ -735,7 +733,7 @@ namespace JalvoVel
                     {
                         MainWindow.MyGlobals.prevFTPMetaData.RemoveAt(index);
                     }
-                    MainWindow.MyGlobals.prevFTPMetaData.Add(strAddItem);
+                    MainWindow.MyGlobals.prevFTPMetaData.Add(strUpdatedItem);
                 }
                 else
                 {
